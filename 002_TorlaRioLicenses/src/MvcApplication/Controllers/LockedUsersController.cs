@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using TorlaRio.Licenses.Models;
+using System.Web.Http;
+using TorlaRio.Licenses.MvcApplication.Models;
+
+namespace TorlaRio.Licenses.MvcApplication.Controllers
+{
+    public class LockedUsersController : ApiController
+    {
+        public IEnumerable<LockedUser> Get()
+        {
+            return TorlaRio.Licenses.MvcServer.Domain.Repository.Instance.GetLockedUsers();
+        }
+
+        public HttpResponseMessage Post([FromBody] LockedUser requestedLockedUser)
+        {
+            IRepository fps = TorlaRio.Licenses.MvcServer.Domain.Repository.Instance;
+
+            LockedUser fplock = fps.GetLockedUserByUser(requestedLockedUser.UserId);
+
+            if (fplock != null)
+                return this.Request.CreateResponse(HttpStatusCode.Conflict);
+
+            fplock = fps.CreateLockedUser(requestedLockedUser.UserId);
+            if (fplock == null)
+                return this.Request.CreateResponse(HttpStatusCode.NotModified);
+            
+            HttpResponseMessage response = this.Request.CreateResponse(HttpStatusCode.Created);
+            response.Headers.Add(HttpResponseHeader.Location.ToString(),
+                "/api/lockedusers/" + fplock.Id);
+
+            return response;
+        }
+
+        public HttpResponseMessage Delete(string id)
+        {
+            if (!TorlaRio.Licenses.MvcServer.Domain.Repository.Instance.CanUnlockUser())
+                return this.Request.CreateResponse(HttpStatusCode.Forbidden);
+            else if (TorlaRio.Licenses.MvcServer.Domain.Repository.Instance.DeleteLockedUser(id))
+                return this.Request.CreateResponse(HttpStatusCode.OK);
+            else
+                return this.Request.CreateResponse(HttpStatusCode.NotFound);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace TorlaRio.Licenses.MvcApplication.Domain
+{
+    public class MovementController
+    {
+    }
+}

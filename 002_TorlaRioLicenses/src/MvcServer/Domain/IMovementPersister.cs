@@ -1,0 +1,14 @@
+using System;
+
+namespace TorlaRio.Licenses.MvcServer.Domain
+{
+	interface IMovementPersister
+	{
+		void PersistMovement( MovementType movementType, object obj );
+		Type MovementObjectType
+		{
+			get;
+		}
+
+	}
+}

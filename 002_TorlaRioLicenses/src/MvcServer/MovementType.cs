@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace TorlaRio.Licenses.MvcServer
+{
+	[DataContract]
+	enum MovementType
+	{
+		[EnumMember]
+		Create,
+
+		[EnumMember]
+		Update,
+
+		[EnumMember]
+		Delete
+	}
+}
