@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="TorlaRio.Licenses.MvcApplication.MvcApplication" Language="C#" %>
