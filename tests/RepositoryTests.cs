@@ -91,6 +91,13 @@ namespace TorlaRio.Licenses.Tests
                 Assert.Equal(ErrorCodes.LicenseInUse, Errors(e => repository.RequestNewSession(new Session { UserId = "anna" }, e)));
                 Assert.True(repository.DeleteSession(session.SessionId));
             }
+
+            // An update that moves the licence to another user leaves no entry under the former one.
+            IMovementPersister persister = new MovementController(Path.Combine(dataFolder, "Movements"));
+            persister.PersistMovement(MovementType.Update, new License { Id = "lic-anna", UserId = "dora" });
+            var reloaded = new Repository(dataFolder);
+            Assert.Null(reloaded.GetLicenseForUser("anna"));
+            Assert.Equal("lic-anna", reloaded.GetLicenseForUser("dora").Id);
         }
 
         [Fact]

@@ -68,6 +68,7 @@ namespace TorlaRio.Licenses.MvcServer.Domain
             {
                 if (_idMap.ContainsKey(key))
                 {
+                    _userMap.Remove(_userIdPropInfo.GetValue(_idMap[key], null) as string);
                     _idMap[key] = entity;
                     key = _userIdPropInfo.GetValue(entity, null) as string;
                     _userMap[key] = entity;
