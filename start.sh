@@ -3,7 +3,7 @@
 # fastcgi-mono-server4 runs it, nginx passes the requests on. Ctrl-C ends both.
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
-web="$root/002_TorlaRioLicenses/src/MvcApplication"
+web="$root/TorlaRioLicenses/src/MvcApplication"
 run="$root/.run"
 port=${PORT:-8080}
 fastcgi_port=$((port + 1))

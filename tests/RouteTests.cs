@@ -64,7 +64,7 @@ namespace TorlaRio.Licenses.Tests
 
         static string WebRoot([CallerFilePath] string path = "")
         {
-            return Path.Combine(Path.GetDirectoryName(path), "..", "002_TorlaRioLicenses", "src", "MvcApplication");
+            return Path.Combine(Path.GetDirectoryName(path), "..", "TorlaRioLicenses", "src", "MvcApplication");
         }
 
         [Fact]
