@@ -18,14 +18,10 @@ namespace TorlaRio.Licenses.MvcServer.Domain
         public EntityCollection(
             IMovementPersister movementPersister)
         {
-            PropertyInfo propInfo;
-            StandardKeyAttribute attr;
-
             foreach (PropertyInfo prop in typeof(T).GetProperties())
-                foreach (Attribute attri in prop.GetCustomAttributes(
+                foreach (StandardKeyAttribute attr in prop.GetCustomAttributes(
                     typeof(StandardKeyAttribute), true))
                 {
-                    attr = (StandardKeyAttribute)attri;
                     if (attr.KeyName == "Id")
                         this._idPropInfo = prop;
                     else if (attr.KeyName == "UserId")
@@ -35,9 +31,8 @@ namespace TorlaRio.Licenses.MvcServer.Domain
             this._movementPersister = movementPersister;
             foreach (PropertyInfo prop in this._movementPersister.MovementObjectType.GetProperties())
             {
-                propInfo = prop;
-                if (propInfo.PropertyType == typeof(T))
-                    this._movementPropInfo = propInfo;
+                if (prop.PropertyType == typeof(T))
+                    this._movementPropInfo = prop;
             }
         }
 
