@@ -16,17 +16,17 @@ namespace TorlaRio.Licenses.MvcApplication.Controllers
         
         public HttpResponseMessage Post([FromBody] License license)
         {
-            IRepository fps = TorlaRio.Licenses.MvcServer.Domain.Repository.Instance;
+            IRepository repository = TorlaRio.Licenses.MvcServer.Domain.Repository.Instance;
 
-            License fplic = fps.GetLicenseForUser(license.UserId);
+            License userLicense = repository.GetLicenseForUser(license.UserId);
 
-            if (fplic != null)
+            if (userLicense != null)
                 return this.Request.CreateResponse(HttpStatusCode.Conflict);
 
             List<ApplicationError> errorList = new List<ApplicationError>();
-            fplic = fps.CreateLicenseForUser(license.UserId, errorList);
+            userLicense = repository.CreateLicenseForUser(license.UserId, errorList);
 
-            if (fplic == null)
+            if (userLicense == null)
                 if (errorList.Count == 0)
                     return this.Request.CreateResponse(HttpStatusCode.NotModified);
                 else
@@ -34,7 +34,7 @@ namespace TorlaRio.Licenses.MvcApplication.Controllers
 
             HttpResponseMessage response = this.Request.CreateResponse(HttpStatusCode.Created);
             response.Headers.Add(HttpResponseHeader.Location.ToString(),
-                "/api/licenses/" + fplic.Id);
+                "/api/licenses/" + userLicense.Id);
 
             return response;
         }

@@ -16,20 +16,20 @@ namespace TorlaRio.Licenses.MvcApplication.Controllers
 
         public HttpResponseMessage Post([FromBody] LockedUser requestedLockedUser)
         {
-            IRepository fps = TorlaRio.Licenses.MvcServer.Domain.Repository.Instance;
+            IRepository repository = TorlaRio.Licenses.MvcServer.Domain.Repository.Instance;
 
-            LockedUser fplock = fps.GetLockedUserByUser(requestedLockedUser.UserId);
+            LockedUser lockedUser = repository.GetLockedUserByUser(requestedLockedUser.UserId);
 
-            if (fplock != null)
+            if (lockedUser != null)
                 return this.Request.CreateResponse(HttpStatusCode.Conflict);
 
-            fplock = fps.CreateLockedUser(requestedLockedUser.UserId);
-            if (fplock == null)
+            lockedUser = repository.CreateLockedUser(requestedLockedUser.UserId);
+            if (lockedUser == null)
                 return this.Request.CreateResponse(HttpStatusCode.NotModified);
             
             HttpResponseMessage response = this.Request.CreateResponse(HttpStatusCode.Created);
             response.Headers.Add(HttpResponseHeader.Location.ToString(),
-                "/api/lockedusers/" + fplock.Id);
+                "/api/lockedusers/" + lockedUser.Id);
 
             return response;
         }
